@@ -6,7 +6,7 @@ public class GetImage : MonoBehaviour
 	static JsonData jsonData;			// Json file parsed to this 'jsonData'
 	static Texture2D[] textures;		// Images requested from 'jsonData' will be saved here
 	static bool isDone;					// Whole stuff is done !??
-	static int lastIndex;
+	static int lastIndex = -1;
 	static string gameName;
     static bool noNeed;
 
@@ -60,7 +60,7 @@ public class GetImage : MonoBehaviour
             return false;
         }
         jsonParsed = true;
-        Debug.Log("Json Parsed:-> " + (Time.deltaTime - ttime));
+        Debug.Log("Json Parsed:-> " + (Time.time - ttime));
         return true;
     }
 
