@@ -1,5 +1,6 @@
 using UnityEngine;
 using LitJson;
+using System.Threading;
 
 public class GetImage : MonoBehaviour
 {
@@ -30,15 +31,13 @@ public class GetImage : MonoBehaviour
 
     public static bool InitJson(string jsonUrl, string currentGameName)
     {
-        float ttime = Time.time;
-        WWW w = new WWW(jsonUrl);
-        // Blocks the calling thread until the download finishes; WWW offers no timeout here, so a
-        // request that never completes never returns.
-        do { } while (!w.isDone);
+        float ttime = Time.realtimeSinceStartup;
+        using WWW w = new WWW(jsonUrl);
+        do { Thread.Sleep(1); } while (!w.isDone && Time.realtimeSinceStartup - ttime < 10);
 
         try
         {
-            if (string.IsNullOrEmpty(w.error))
+            if (w.isDone && string.IsNullOrEmpty(w.error))
                 jsonData = JsonMapper.ToObject(w.text);
             else
             {
@@ -60,7 +59,7 @@ public class GetImage : MonoBehaviour
             return false;
         }
         jsonParsed = true;
-        Debug.Log("Json Parsed:-> " + (Time.time - ttime));
+        Debug.Log("Json Parsed:-> " + (Time.realtimeSinceStartup - ttime));
         return true;
     }
 
@@ -113,8 +112,8 @@ public class GetImage : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Call only after InitJson returned true; each picture is fetched in turn, blocking until it
-	/// arrives.
+	/// Call only after InitJson returned true; each picture is fetched in turn, waiting up to 10 s
+	/// for it.
 	/// </summary>
 	public static void InitImages()
 	{
@@ -128,8 +127,11 @@ public class GetImage : MonoBehaviour
 			textures = new Texture2D[jsonData.Count];
 			for(int i=0; i < jsonData.Count; i++)
 			{
-				WWW w = new WWW(jsonData[i]["pic"].ToString());
-				do{}while(!w.isDone);
+				float ttime = Time.realtimeSinceStartup;
+				using WWW w = new WWW(jsonData[i]["pic"].ToString());
+				do{ Thread.Sleep(1); }while(!w.isDone && Time.realtimeSinceStartup - ttime < 10);
+				if(!w.isDone)
+					throw new System.TimeoutException();
 				textures[i] = w.texture;
 			}
 			

@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 	}
 
-	public class WWW
+	public class WWW : IDisposable
 	{
 		readonly string url;
 		readonly byte[] bytes;
@@ -36,6 +36,10 @@ namespace UnityEngine
 			{
 				error = e.GetBaseException().Message;
 			}
+		}
+
+		public void Dispose()
+		{
 		}
 
 		public bool isDone { get { return true; } }
@@ -79,7 +83,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float time { get { return (float)(DateTime.Now - System.Diagnostics.Process.GetCurrentProcess().StartTime).TotalSeconds; } }
+		public static float realtimeSinceStartup { get { return (float)(DateTime.Now - System.Diagnostics.Process.GetCurrentProcess().StartTime).TotalSeconds; } }
 	}
 
 	public static class Debug

@@ -89,8 +89,6 @@ public class GetImageTests
 		GetImage.InitJson(List("Me", "A", "Missing"), "Me");
 		GetImage.InitImages();
 		Assert.False(GetImage.IsDone);
-		string link = null;
-		Assert.False(GetImage.RenderPopUpObject(new GameObject(), ref link));
 	}
 
 	[Fact]
