@@ -31,9 +31,9 @@ public class GetImage : MonoBehaviour
 
     public static bool InitJson(string jsonUrl, string currentGameName)
     {
-        float ttime = Time.realtimeSinceStartup;
+        float start = Time.realtimeSinceStartup;
         using WWW w = new WWW(jsonUrl);
-        do { Thread.Sleep(1); } while (!w.isDone && Time.realtimeSinceStartup - ttime < 10);
+        do { Thread.Sleep(1); } while (!w.isDone && Time.realtimeSinceStartup - start < 10);
 
         try
         {
@@ -59,7 +59,7 @@ public class GetImage : MonoBehaviour
             return false;
         }
         jsonParsed = true;
-        Debug.Log("Json Parsed:-> " + (Time.realtimeSinceStartup - ttime));
+        Debug.Log("Json Parsed:-> " + (Time.realtimeSinceStartup - start));
         return true;
     }
 
@@ -127,9 +127,9 @@ public class GetImage : MonoBehaviour
 			textures = new Texture2D[jsonData.Count];
 			for(int i=0; i < jsonData.Count; i++)
 			{
-				float ttime = Time.realtimeSinceStartup;
+				float start = Time.realtimeSinceStartup;
 				using WWW w = new WWW(jsonData[i]["pic"].ToString());
-				do{ Thread.Sleep(1); }while(!w.isDone && Time.realtimeSinceStartup - ttime < 10);
+				do{ Thread.Sleep(1); }while(!w.isDone && Time.realtimeSinceStartup - start < 10);
 				if(!w.isDone)
 					throw new System.TimeoutException();
 				textures[i] = w.texture;
